@@ -1,5 +1,4 @@
 using System;
-using ChalkboardParkour.Actors.PlayerControls;
 using ChalkboardParkour.Actors.PlayerRender;
 using ChalkboardParkour.Actors.PlayerSounds;
 using ChalkboardParkour.Actors.PlayerStates;

@@ -2,8 +2,8 @@ namespace ChalkboardParkour.Actors
 {
     using FarseerPhysics.Dynamics;
     using FarseerPhysics.Dynamics.Contacts;
-    using ChalkboardParkour.Interface;
-    using ChalkboardParkour.Managers;
+    using Interface;
+    using Managers;
     using Microsoft.Xna.Framework;
     using Microsoft.Xna.Framework.Graphics;
 

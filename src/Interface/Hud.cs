@@ -1,3 +1,4 @@
+using ChalkboardParkour.Actors;
 using ChalkboardParkour.Managers;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;

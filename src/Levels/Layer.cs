@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using ChalkboardParkour.Actors;
 using ChalkboardParkour.Framework;
 using ChalkboardParkour.Managers;
 using Microsoft.Xna.Framework;

@@ -27,6 +27,7 @@ namespace ChalkboardParkour.Managers
         {
             e.GraphicsDeviceInformation.PresentationParameters.BackBufferHeight = DisplayHeight;
             e.GraphicsDeviceInformation.PresentationParameters.BackBufferWidth = DisplayWidth;
+            e.GraphicsDeviceInformation.PresentationParameters.MultiSampleCount = 4;
         }
 
         public void Initialize(GraphicsDevice graphicsDevice)

@@ -54,11 +54,7 @@ namespace ChalkboardParkour.Managers
             }
         }
 
-        /// <summary>
-        /// The setter is ignored and the getter always returns false, so the debug view is never
-        /// drawn and the constructor's assignment has no effect.
-        /// </summary>
-        public bool DebugMode { get { return false; } set { } }
+        public bool DebugMode { get; set; }
         public bool Finished { get; private set; }
         public TimeSpan Elapsed { get; set; }
 

@@ -5,9 +5,10 @@ using System.Threading;
 namespace ChalkboardParkour.States
 {
     using System.Collections.Generic;
-    using ChalkboardParkour.Actors;
-    using ChalkboardParkour.Interface;
-    using ChalkboardParkour.Levels;
+    using Actors;
+    using Framework;
+    using Interface;
+    using Levels;
     using Managers;
 
     public class LevelSelectionState : GameState

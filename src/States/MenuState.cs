@@ -5,9 +5,9 @@ namespace ChalkboardParkour.States
     using Microsoft.Xna.Framework.Audio;
     using Microsoft.Xna.Framework.Graphics;
     using System.Threading;
-    using ChalkboardParkour.Actors;
-    using ChalkboardParkour.Framework;
-    using ChalkboardParkour.Interface;
+    using Actors;
+    using Framework;
+    using Interface;
 
     class MenuState : LoadableGameState
     {

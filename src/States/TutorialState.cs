@@ -3,7 +3,6 @@ using ChalkboardParkour.Actors;
 using ChalkboardParkour.Actors.PlayerRender;
 using ChalkboardParkour.Interface;
 using ChalkboardParkour.Levels;
-using ChalkboardParkour.Levels.LevelObjects;
 using ChalkboardParkour.Managers;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;

@@ -2,7 +2,7 @@ namespace ChalkboardParkour.Actors.PlayerStates
 {
     using System;
     using FarseerPhysics.Dynamics;
-    using ChalkboardParkour.Managers;
+    using Managers;
     using Microsoft.Xna.Framework;
 
     public abstract class PlayerState
