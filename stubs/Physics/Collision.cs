@@ -21,14 +21,14 @@ namespace FarseerPhysics.Dynamics.Contacts
     {
         public Collision.Manifold Manifold;
 
-        public Contact(Fixture fixtureA, Fixture fixtureB)
+        internal Contact(Fixture fixtureA, Fixture fixtureB)
         {
             FixtureA = fixtureA;
             FixtureB = fixtureB;
         }
 
-        public Fixture FixtureA { get; private set; }
-        public Fixture FixtureB { get; private set; }
+        internal Fixture FixtureA { get; private set; }
+        internal Fixture FixtureB { get; private set; }
     }
 }
 
@@ -41,8 +41,8 @@ namespace FarseerPhysics.Collision.Shapes
             Density = density;
         }
 
-        public float Density { get; private set; }
-        public abstract float Area { get; }
+        internal float Density { get; private set; }
+        internal abstract float Area { get; }
         internal abstract Vector2 LocalMin { get; }
         internal abstract Vector2 LocalMax { get; }
     }
@@ -54,8 +54,8 @@ namespace FarseerPhysics.Collision.Shapes
             Vertices = vertices;
         }
 
-        public Vertices Vertices { get; private set; }
-        public override float Area { get { Vector2 size = LocalMax - LocalMin; return size.X * size.Y; } }
+        internal Vertices Vertices { get; private set; }
+        internal override float Area { get { Vector2 size = LocalMax - LocalMin; return size.X * size.Y; } }
 
         internal override Vector2 LocalMin
         {
@@ -85,9 +85,9 @@ namespace FarseerPhysics.Collision.Shapes
             Radius = radius;
         }
 
-        public float Radius { get; private set; }
+        internal float Radius { get; private set; }
         public Vector2 Position { get; set; }
-        public override float Area { get { return (float)Math.PI * Radius * Radius; } }
+        internal override float Area { get { return (float)Math.PI * Radius * Radius; } }
         internal override Vector2 LocalMin { get { return Position - new Vector2(Radius); } }
         internal override Vector2 LocalMax { get { return Position + new Vector2(Radius); } }
     }

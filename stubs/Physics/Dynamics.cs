@@ -19,7 +19,7 @@ namespace FarseerPhysics.Dynamics
         Cat6 = 1 << 5, Cat7 = 1 << 6, Cat8 = 1 << 7, Cat9 = 1 << 8, Cat10 = 1 << 9
     }
 
-    public enum BodyType { Static, Kinematic, Dynamic }
+    public enum BodyType { Static, Dynamic }
 
     public delegate bool OnCollisionEventHandler(Fixture fixtureA, Fixture fixtureB, Contact contact);
 
@@ -37,7 +37,7 @@ namespace FarseerPhysics.Dynamics
 
         public Fixture(Body body, Shape shape) : this(body, shape, null) { }
 
-        public Fixture(Body body, Shape shape, object userData)
+        internal Fixture(Body body, Shape shape, object userData)
         {
             Body = body;
             Shape = shape;
@@ -47,7 +47,7 @@ namespace FarseerPhysics.Dynamics
         }
 
         public Body Body { get; private set; }
-        public Shape Shape { get; private set; }
+        internal Shape Shape { get; private set; }
         public object UserData { get; set; }
         public CollisionFilter CollisionFilter { get; private set; }
         public bool IsSensor { get; set; }
@@ -73,19 +73,17 @@ namespace FarseerPhysics.Dynamics
 
         public Body(World world)
         {
-            World = world;
             FixtureList = new List<Fixture>();
             world.BodyList.Add(this);
         }
 
-        public World World { get; private set; }
         public List<Fixture> FixtureList { get; private set; }
         public Vector2 Position { get; set; }
         public BodyType BodyType { get; set; }
         public bool IgnoreGravity { get; set; }
         public bool FixedRotation { get; set; }
         public bool SleepingAllowed { get; set; }
-        public object UserData { get; set; }
+        internal object UserData { get; set; }
         public float Rotation { get { return 0; } }
 
         public Vector2 LinearVelocity
@@ -94,7 +92,7 @@ namespace FarseerPhysics.Dynamics
             set { if (BodyType != BodyType.Static) _linearVelocity = value; }
         }
 
-        public float Mass
+        internal float Mass
         {
             get
             {
@@ -128,8 +126,8 @@ namespace FarseerPhysics.Dynamics
             BodyList = new List<Body>();
         }
 
-        public Vector2 Gravity { get; set; }
-        public List<Body> BodyList { get; private set; }
+        public Vector2 Gravity { get; private set; }
+        internal List<Body> BodyList { get; private set; }
 
         public void Step(float dt)
         {
