@@ -63,7 +63,7 @@ namespace ChalkboardParkour.Tests
         }
 
         /// <summary>Runs frames with the given keys held; stops early once until() is true.</summary>
-        public int Frames(int count, Func<bool> until, params Keys[] held)
+        public void Frames(int count, Func<bool> until, params Keys[] held)
         {
             int ran = 0;
             Do(() =>
@@ -78,7 +78,6 @@ namespace ChalkboardParkour.Tests
                     ran++;
                 }
             });
-            return ran;
         }
 
         public void Frames(int count, params Keys[] held)
