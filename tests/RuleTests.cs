@@ -135,7 +135,9 @@ namespace ChalkboardParkour.Tests
             Assert.True(_scene.Player.Velocity.Y < rising);
             Assert.True(Hold(100, () => State is GroundedState, Keys.Right));
 
-            Hold(100, () => At.X > 7.6f, Keys.Right);
+            // Three units before the car only the ray from head height reaches it.
+            Load(new TutorialLevelVault());
+            Hold(100, () => At.X > 6.4f, Keys.Right);
             Tap(Keys.Right, Keys.Space);
             Tap(Keys.Right);
             rising = _scene.Player.Velocity.Y;

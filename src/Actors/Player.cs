@@ -61,9 +61,8 @@ namespace ChalkboardParkour.Actors
         {
             get
             {
-                // Size.Y is used as the distance from body centre to feet, assuming a capsule
-                // shape set by CreateCapsuleFixtures.
-                return Body.Position - Size * Vector2.UnitY;
+                // The feet are half the height below the body centre.
+                return Body.Position - Size * Vector2.UnitY / 2;
             }
         }
 
@@ -253,9 +252,9 @@ namespace ChalkboardParkour.Actors
             // With no input, the target is full max speed so the division below stays non-zero and
             // braking uses the same scale.
             float targetVelocity = shouldBeMoving ? Math.Abs(dx) * Player.MaxVelocity : Player.MaxVelocity;
-            // Acceleration shrinks as velocity nears the target, e.g. coefficient 1, dx 1,
-            // velocity 6 gives 0.5.
-            float accel = coefficient * Math.Max(0, Math.Abs(velocity * dx - targetVelocity)) / targetVelocity;
+            // Acceleration shrinks as velocity nears the target and is zero at or above it, e.g.
+            // coefficient 1, dx 1, velocity 6 gives 0.5.
+            float accel = coefficient * Math.Max(0, targetVelocity - velocity * dx) / targetVelocity;
             // Without input the impulse is pointed against current motion to slow the player.
             if (!shouldBeMoving)
             {
