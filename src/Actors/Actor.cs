@@ -59,7 +59,7 @@ namespace ChalkboardParkour.Actors
 
         protected virtual void LoadSprite()
         {
-            // The type name is the sprite cache key, so all instances of one Actor type share one
+            // The asset name is the sprite cache key, so all actors with one SpriteName share one
             // loaded sprite.
             Sprite = Singleton<SpriteFactory>.Instance.Load(GetType().Name, SpriteName, NumFrameCols, NumFrameRows, Animations);
         }

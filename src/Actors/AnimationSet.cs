@@ -45,7 +45,7 @@ namespace ChalkboardParkour.Actors
                 {
                     // Tile scales the cell corners so a tiled animation's single frame can span
                     // several cells.
-                    _frames.Insert(i, new Frame(frameTexture.X * tile, frameTexture.Y * ((tile + tileSize) - framePadding)));
+                    _frames.Insert(i, new Frame(frameTexture * tile, frameTexture * ((tile + tileSize) - framePadding)));
                     tile += new Microsoft.Xna.Framework.Vector2(tileSize.X, 0);
                     if (tile.X >= 1)
                     {

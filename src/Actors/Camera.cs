@@ -27,7 +27,7 @@ namespace ChalkboardParkour.Actors
 
         /// <summary>
         /// The position is the centre of the view. It is clamped so the view edges stay inside the
-        /// bounds; on an axis where the view is wider than the bounds, a fixed value is used
+        /// bounds; on an axis where the view is wider than the bounds, it is centred on the bounds
         /// instead.
         /// </summary>
         public static void ClampTo(ref Vector2 position, Vector2 cameraSize, Rectangle bounds)
@@ -48,8 +48,7 @@ namespace ChalkboardParkour.Actors
             }
             else // Otherwise center it
             {
-                // bounds.X / 2 is integer division because Rectangle fields are ints.
-                position.X = ((bounds.X / 2) - halfSize.X);
+                position.X = bounds.X + bounds.Width / 2.0f;
             }
 
 
@@ -70,7 +69,7 @@ namespace ChalkboardParkour.Actors
             }
             else // Otherwise center it
             {
-                position.Y = ((bounds.Y / 2) - halfSize.Y);
+                position.Y = bounds.Y + bounds.Height / 2.0f;
             }
         }
 

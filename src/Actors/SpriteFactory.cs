@@ -5,8 +5,8 @@ using ChalkboardParkour.Managers;
 namespace ChalkboardParkour.Actors
 {
     /// <summary>
-    /// Caches textures by asset name and sprites by name, handing out a fresh copy each time so
-    /// frame times are not shared.
+    /// Caches textures and sprites by asset name, handing out a fresh copy each time so frame times
+    /// are not shared.
     /// </summary>
     public class SpriteFactory : Singleton<SpriteFactory>
     {
@@ -22,11 +22,10 @@ namespace ChalkboardParkour.Actors
                 animations = CreateDefaultAnimationSet();
             }
             Sprite sprite;
-            // Sprites are looked up by spriteName but stored under assetName, so a hit needs both
-            // names to match.
-            if (_sprites.ContainsKey(spriteName))
+            // Sprites are cached by asset name, like the textures.
+            if (_sprites.ContainsKey(assetName))
             {
-                sprite = _sprites[spriteName];
+                sprite = _sprites[assetName];
             }
             else
             {

@@ -137,7 +137,7 @@ namespace ChalkboardParkour.Managers
                 GraphicsDevice.Clear(Color.Transparent);
 
             // Render texture
-            SpriteBatch.Draw(texture, target.Bounds, Color.White);
+            SpriteBatch.Draw(texture, destination, Color.White);
             SpriteBatch.End();
             GraphicsDevice.SetRenderTarget(null);
         }

@@ -91,6 +91,7 @@ namespace ChalkboardParkour.Managers
             foreach (Actor a in Actors) a.Destroy();
             _obstacles.Clear();
             Player = null;
+            _basicEffect.Dispose();
         }
 
         IEnumerable<Actor> Actors
@@ -127,11 +128,10 @@ namespace ChalkboardParkour.Managers
         {
             get
             {
-                // Five passes cover the loading steps before the actors, and the rest create
-                // actors. For example, 120 obstacles gives 6 + 2 = 8 passes, so passes 5 to 7 each
-                // create actors. Pass 5 also loads the sounds, so the finish flag and the
-                // obstacles left after the integer division are created there.
-                return 6 + Level.Obstacles.Count() / _numActorsPerLoadPass;
+                // Six passes cover the loading steps before the actors, and the rest create
+                // actors. For example, 120 obstacles and the finish flag give 7 + 2 = 9 passes, so
+                // passes 6 to 8 each create actors.
+                return 7 + Level.Obstacles.Count() / _numActorsPerLoadPass;
             }
         }
 
