@@ -51,9 +51,8 @@ namespace ChalkboardParkour.Actors
 
         public void SetFrameTime(string key, float t)
         {
-            // The key argument is ignored and the default animation is always used, with time
-            // measured from zero.
-            frameTime = _animationSet.CalculateAnimationTime(DefaultAnimationKey, 0, t);
+            // Time is measured from zero within the given animation.
+            frameTime = _animationSet.CalculateAnimationTime(key, 0, t);
         }
 
         public void ResetFrame()

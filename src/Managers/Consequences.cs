@@ -85,11 +85,9 @@ namespace ChalkboardParkour.Managers
         }
         public void PlayNewInstance(Sound sound, float volumeMultiplier)
         {
-            // The copy is never stored, so Pause and Stop cannot reach it; it plays alongside
-            // Sound.Instance.
-            SoundEffectInstance instance = sound.Effect.CreateInstance();
-            instance.Volume = volumeMultiplier * _masterVolume * sound.BaseVolume;
-            instance.Play();
+            // The effect plays as fire and forget, so Pause and Stop cannot reach it; it plays
+            // alongside Sound.Instance.
+            sound.Effect.Play(volumeMultiplier * _masterVolume * sound.BaseVolume, 0f, 0f);
         }
 
         public void ChangePlayingVolumeMultiplier(Sound sound, float newVolumeMultiplier)

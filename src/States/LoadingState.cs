@@ -70,6 +70,7 @@ namespace ChalkboardParkour.States
 
         public override void Exit()
         {
+            _effect.Dispose();
             ChalkboardParkour.Instance.IsFixedTimeStep = true;
         }
 

@@ -165,6 +165,7 @@ namespace ChalkboardParkour.States
             {
                 return false;
             }
+            _scene.End();
             InitializeLevel(_levels.Dequeue());
             LoadAll();
             _scene.StartWithoutCountdown(false);

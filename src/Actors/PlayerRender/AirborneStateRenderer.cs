@@ -55,9 +55,9 @@ namespace ChalkboardParkour.Actors.PlayerRender
             if (yVelocity > 0) // We've jumped
             {
                 _elapsedJumpDuration = 0;
-                // This is the time to go up and come back to launch height, 2v/g. Gravity Y is
-                // negative, hence the minus sign. For v = 11 and g = -20, that is 1.1 s.
-                _jumpDuration = -2 * yVelocity / Singleton<PhysicsManager>.Instance.World.Gravity.Y;
+                // This is the time to reach the top of the jump, v/g. Gravity Y is negative, hence
+                // the minus sign. For v = 11 and g = -20, that is 0.55 s.
+                _jumpDuration = -yVelocity / Singleton<PhysicsManager>.Instance.World.Gravity.Y;
                 _jumping = true;
             }
             else
