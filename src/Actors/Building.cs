@@ -31,22 +31,22 @@ namespace ChalkboardParkour.Actors
             : this(xPosition, width, numFloors, hasBalconies, false, new int[0]) { }
         List<int> _floorsWithoutBalcony = new List<int>();
         /// <summary>
-        /// Floor indices in balconylessFloors count from 0 at the ground floor; an empty ground
+        /// Floor indices in floorsWithoutBalcony count from 0 at the ground floor; an empty ground
         /// floor always adds index 0.
         /// </summary>
-        public Building(float xPosition, float width, int displayNumber = 0, bool hasBalconies = true, bool isLowerBalconyLess = false, params int[] balconylessFloors)
+        public Building(float xPosition, float width, int numFloors = 0, bool hasBalconies = true, bool emptyGroundFloor = false, params int[] floorsWithoutBalcony)
         {
-            _floorsWithoutBalcony.AddRange(balconylessFloors);
-            _emptyGroundFloor = isLowerBalconyLess; 
+            _floorsWithoutBalcony.AddRange(floorsWithoutBalcony);
+            _emptyGroundFloor = emptyGroundFloor; 
             if (_emptyGroundFloor && !_floorsWithoutBalcony.Contains(0)) _floorsWithoutBalcony.Add(0);
             // Size is in meters
-            _size = new Vector2(width, 2.4f * (displayNumber + 1));
+            _size = new Vector2(width, 2.4f * (numFloors + 1));
             // Position is center, a bit up to account for the floor
             _initialPosition = new Vector2(xPosition, _size.Y / 2.0f);
             // One balcony per floor, so balcony index and floor index line up in RenderBalconies
             // and Create.
-            _numBalconies = hasBalconies ? displayNumber : 0;
-            _numFloors = displayNumber;
+            _numBalconies = hasBalconies ? numFloors : 0;
+            _numFloors = numFloors;
         }
         protected override string SpriteName { get { return "Game/building"; } }
         static int WindowTileWidth { get { return 200; } }

@@ -12,7 +12,7 @@ using ChalkboardParkour;
 namespace ChalkboardParkour.Levels
 {
     /// <summary>
-    /// The harder course. Building arguments in order are x, height, then floor/balcony options as
+    /// The harder course. Building arguments in order are x, width, then floor/balcony options as
     /// named in TutorialLevel.
     /// </summary>
     public class TricksyLevel : Level
@@ -27,7 +27,7 @@ namespace ChalkboardParkour.Levels
             // added just before it.
             _obstacles.Add(building = new Building(5, 6, 4, true, true, new int[] {}));
             _obstacles.Add(new RandomObstacle(ObstacleType.Bin, 12));
-            _obstacles.Add(building = new Building(20, 8.5f, displayNumber: 3));
+            _obstacles.Add(building = new Building(20, 8.5f, numFloors: 3));
             _obstacles.Add(new Pipe(building));
             _obstacles.Add(building = new Building(36, 5, 6, true, true, new int[] {}));
             _obstacles.Add(building = new Building(46, 7.5f, 4, true, false, new int[] { 3, 4 }));
@@ -37,7 +37,7 @@ namespace ChalkboardParkour.Levels
             // This car at x 67 is listed after the building at 75. Order in the list is not
             // position order.
             _obstacles.Add(new RandomObstacle(ObstacleType.Car, 67, true));
-            _obstacles.Add(building = new Building(90, 3, displayNumber: 3));
+            _obstacles.Add(building = new Building(90, 3, numFloors: 3));
             _obstacles.Add(new Pipe(building));
             // The lower four floors have no balconies, so the only way up is from the pipe
             // building next to it at x 90.

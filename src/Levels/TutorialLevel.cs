@@ -149,10 +149,10 @@ namespace ChalkboardParkour.Levels
         {
             // Each building is followed by a Pipe built from it, so the pipe is placed relative to
             // that building.
-            Building building1 = new Building(10, 5, displayNumber: 1);
+            Building building1 = new Building(10, 5, numFloors: 1);
             _obstacles.Add(building1);
             _obstacles.Add(new Pipe(building1));
-            Building building2 = new Building(21, 5, displayNumber: 2);
+            Building building2 = new Building(21, 5, numFloors: 2);
             _obstacles.Add(building2);
             _obstacles.Add(new Pipe(building2));
         }
@@ -180,9 +180,9 @@ namespace ChalkboardParkour.Levels
         {
             // These buildings use hasBalconies so they have grab points for dynos; there is no
             // pipe here.
-            _obstacles.Add(new Building(10, 3, displayNumber: 1, hasBalconies: true));
-            _obstacles.Add(new Building(20, 3, displayNumber: 2, hasBalconies: true));
-            _obstacles.Add(new Building(30, 3, displayNumber: 3, hasBalconies: true));
+            _obstacles.Add(new Building(10, 3, numFloors: 1, hasBalconies: true));
+            _obstacles.Add(new Building(20, 3, numFloors: 2, hasBalconies: true));
+            _obstacles.Add(new Building(30, 3, numFloors: 3, hasBalconies: true));
         }
 
         public override string Message
@@ -209,9 +209,9 @@ namespace ChalkboardParkour.Levels
             // The first two buildings have an open ground floor and no lower balcony. The third
             // has balconies except on floor 2, so the player has to jump between balconies instead
             // of dynoing.
-            _obstacles.Add(new Building(10, 3, displayNumber: 2, hasBalconies: true, isLowerBalconyLess: true, balconylessFloors: new int[] { }));
-            _obstacles.Add(new Building(20, 3, displayNumber: 3, hasBalconies: true, isLowerBalconyLess: true, balconylessFloors: new int[] { }));
-            _obstacles.Add(new Building(27, 3, displayNumber: 3, hasBalconies: true, isLowerBalconyLess: false, balconylessFloors: new int[] { 2 }));
+            _obstacles.Add(new Building(10, 3, numFloors: 2, hasBalconies: true, emptyGroundFloor: true, floorsWithoutBalcony: new int[] { }));
+            _obstacles.Add(new Building(20, 3, numFloors: 3, hasBalconies: true, emptyGroundFloor: true, floorsWithoutBalcony: new int[] { }));
+            _obstacles.Add(new Building(27, 3, numFloors: 3, hasBalconies: true, emptyGroundFloor: false, floorsWithoutBalcony: new int[] { 2 }));
         }
 
         public override string Message
@@ -238,7 +238,7 @@ namespace ChalkboardParkour.Levels
             // This recap combines jump, pipe climb, mount and vault in the order the earlier
             // stages taught them.
             _obstacles.Add(new RandomObstacle(ObstacleType.Bin, 10));
-            Building building1 = new Building(14, 4, displayNumber: 1);
+            Building building1 = new Building(14, 4, numFloors: 1);
             _obstacles.Add(building1);
             _obstacles.Add(new Pipe(building1));
             _obstacles.Add(new Building(22, 5));
