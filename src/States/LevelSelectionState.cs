@@ -57,7 +57,7 @@ namespace ChalkboardParkour.States
             _levelInfos.Add(CreateLevelInfo<RandomLevel>());
 
             // The placeholder text only sets the size of the target, enough for the widest score
-            // string. ReticulateSplines then draws over it.
+            // string. RenderSelectedHighScore then draws over it.
             _levelScoreRenderTarget = GraphicsManager.Instance.CreateTextureFromText("High Score: MMMMMMMMMMMMM", Microsoft.Xna.Framework.Color.CornflowerBlue, GraphicsManager.Instance.NewHighScoreFont);
             _levelScoreSprite = SpriteFactory.Instance.FromTexture(_levelScoreRenderTarget);
 
@@ -66,7 +66,7 @@ namespace ChalkboardParkour.States
             _moveSound = SoundManager.Instance.CreateSound("Audio/Menu/move");
 
             // Fills the score target for the first level, since _currentSelection starts at 0.
-            ReticulateSplines();
+            RenderSelectedHighScore();
         }
 
         private LevelInfo CreateLevelInfo<T>()
@@ -142,7 +142,7 @@ namespace ChalkboardParkour.States
                         _currentSelection = 0;
                     }
 
-                    ReticulateSplines();
+                    RenderSelectedHighScore();
 
                     SoundManager.Instance.PlayNewInstance(_moveSound);
                 }
@@ -154,7 +154,7 @@ namespace ChalkboardParkour.States
         /// Redraws the high score for the selected level into the shared target. This must be
         /// called after every change of selection.
         /// </summary>
-        private void ReticulateSplines()
+        private void RenderSelectedHighScore()
         {
             GraphicsManager.Instance.RenderTextToRenderTarget(_levelScoreRenderTarget, "High Score: " + SelectedLevel.HighScore, GraphicsManager.Instance.ScoreFont, Microsoft.Xna.Framework.Color.White, true);
         }
