@@ -55,20 +55,20 @@ namespace ChalkboardParkour.Levels
 				{
 					if (random.Next() % 3 == 0)
 					{
-						var random_obstacle = new RandomObstacle(i);
-						_obstacles.Add(random_obstacle);
-						i += (int)(random_obstacle.Size.X + 0.5f) + 7;
+						var randomObstacle = new RandomObstacle(i);
+						_obstacles.Add(randomObstacle);
+						i += (int)(randomObstacle.Size.X + 0.5f) + 7;
 					}
 					else
 					{
 						//flip a coin
 						bool hasPipe = random.Next() % 2 == 0;
 
-						// Buildings get 3 to 5 units and one of four designs.
-						var randomUnitCount = random.Next() % 3 + 3;
-						var randomUnitDesign = random.Next() % 4;
-						// A building gets a pipe or not, never both of whatever the flag toggles.
-						var building = new Building(i, randomUnitCount, randomUnitDesign, !hasPipe);
+						// Buildings are 3 to 5 units wide with 0 to 3 floors.
+						var randomWidth = random.Next() % 3 + 3;
+						var randomNumFloors = random.Next() % 4;
+						// A building gets either a pipe or balconies, never both.
+						var building = new Building(i, randomWidth, randomNumFloors, !hasPipe);
 						_obstacles.Add(building);
 
 						if (hasPipe)

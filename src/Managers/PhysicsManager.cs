@@ -26,7 +26,7 @@ namespace ChalkboardParkour.Managers
         public void CreateBorder()
         {
             // Create empty body to anchor the shape
-            Body _border = new Body(World);
+            Body border = new Body(World);
 
             List<Vertices> vertices = new List<Vertices>(4);
             // Four one-unit-thick walls surround the level just outside its size: top, left,

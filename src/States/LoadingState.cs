@@ -61,8 +61,8 @@ namespace ChalkboardParkour.States
 
         public override void Enter()
         {
-            _background = Singleton<SpriteFactory>.Instance.Load("parkour", "Scenery/chalkboard", 1, 1);
-            _dude = Singleton<SpriteFactory>.Instance.Load("parkour", "Hud/dude", 1, 1);
+            _background = Singleton<SpriteFactory>.Instance.Load("Chalkboard", "Scenery/chalkboard", 1, 1);
+            _dude = Singleton<SpriteFactory>.Instance.Load("Dude", "Hud/dude", 1, 1);
             _loadingFluid = Singleton<SpriteFactory>.Instance.Load("loadingfluid", "Hud/loadingfluid", 1, 8, Animation.GenerateSingleAnimation(1, 8));
             // Variable time stepping is used only while loading and is restored on Exit.
             ChalkboardParkour.Instance.IsFixedTimeStep = false;

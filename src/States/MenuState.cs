@@ -73,7 +73,7 @@ namespace ChalkboardParkour.States
                 _playGame = CreateButtonSprite("NEW GAME");
                 _exit = CreateButtonSprite("  exit");
                 _volume = SpriteFactory.Instance.Load("MenuVolume", "Hud/Menu/volume", 1, 8, Actors.Animation.GenerateSingleAnimation(1, 8));
-                _volumeSelected = SpriteFactory.Instance.Load("MenuVolume", "Hud/Menu/volume_selected", 1, 8, Actors.Animation.GenerateSingleAnimation(1, 8));
+                _volumeSelected = SpriteFactory.Instance.Load("MenuVolumeSelected", "Hud/Menu/volume_selected", 1, 8, Actors.Animation.GenerateSingleAnimation(1, 8));
                 _sound = SpriteFactory.Instance.Load("MenuSound", "Hud/Menu/sound", 1, 1);
                 _music = SpriteFactory.Instance.Load("MenuMusic", "Hud/Menu/music", 1, 1);
                 _highlight = SpriteFactory.Instance.Load("MenuHighlight", "Hud/Menu/button_highlight", 1, 1);

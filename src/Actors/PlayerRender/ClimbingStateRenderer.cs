@@ -36,7 +36,7 @@ namespace ChalkboardParkour.Actors.PlayerRender
 
         public override void Load()
         {
-            _climbingSprite = Singleton<SpriteFactory>.Instance.Load("Airborne",
+            _climbingSprite = Singleton<SpriteFactory>.Instance.Load("Climbing",
                 "Game/Player/climbing", 4, 3, new Dictionary<string, Animation>() {
                     { "Climbing", new Animation(9, 5f, true) },
                 });

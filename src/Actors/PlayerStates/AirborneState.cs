@@ -32,9 +32,9 @@ namespace ChalkboardParkour.Actors.PlayerStates
 			get { return new Vector2(Player.Direction, 10); }
 		}
 
-		public AirborneState(Player player, AirborneStateSource source, params MountPoint[] ignoredFixtures) : this(player, source)
+		public AirborneState(Player player, AirborneStateSource source, params MountPoint[] ignoredMountPoints) : this(player, source)
 		{
-			_ignoredMountPoints.AddRange(ignoredFixtures);
+			_ignoredMountPoints.AddRange(ignoredMountPoints);
 		}
 
 		public AirborneState(Player player, AirborneStateSource source)

@@ -45,10 +45,10 @@ namespace ChalkboardParkour.Actors.PlayerStates
 			// A jump needs the stick pushed firmly (over 0.3) away from the facing direction.
 			if (Math.Sign(inputState.Dx) != Player.Direction && Math.Abs (inputState.Dx) > 0.3f && inputState.Jump)
 			{
-				var xImpulse = inputState.Dx * 3f;
+				var xVelocity = inputState.Dx * 3f;
 				// Sideways input adds to the upward launch; Dx of -1 gives (-3, 8).
-				var yImpulse = 11 + xImpulse;
-				Player.Body.LinearVelocity = new Vector2(xImpulse, yImpulse);
+				var yVelocity = 11 + xVelocity;
+				Player.Body.LinearVelocity = new Vector2(xVelocity, yVelocity);
 
 				Player.TransitionToState(new AirborneState(Player, AirborneStateSource.ClimbingJump));
 			}

@@ -108,11 +108,11 @@ namespace ChalkboardParkour.Actors.PlayerStates
             Player.Direction = _mountPoint.LeftFacing ? 1 : -1;
 
             // Snap player's position to this mount point
-            Vector2 epsilon = new Vector2(-Player.Direction * Player.Size.X / 2,
+            Vector2 offset = new Vector2(-Player.Direction * Player.Size.X / 2,
                                          -Player.Size.Y / 2);
             // This offsets the body centre by half the player size, so the hands sit on the point.
             // For Size (1,2) facing right, the offset is (-0.5, -1).
-            Player.Body.Position = _mountPoint.Position + epsilon;
+            Player.Body.Position = _mountPoint.Position + offset;
             // Gravity stays off until another state restores it; without this the player would
             // slide off the point.
             Player.Body.IgnoreGravity = true;
