@@ -190,8 +190,7 @@ namespace ChalkboardParkour.Actors
             const float epsilon = 0.001f;
             // Direction only changes above a tiny fraction of max speed, so a stopped player keeps
             // facing the last way.
-            float stateAdjustedVelocityX = Math.Abs(Velocity.X);
-            float velocityX = stateAdjustedVelocityX / MaxVelocity;
+            float velocityX = Math.Abs(Velocity.X) / MaxVelocity;
             if (velocityX > epsilon)
             {
                 Direction = Math.Sign(Velocity.X);

@@ -20,9 +20,7 @@ namespace ChalkboardParkour.Managers
             // Only a null result is turned into this error; missing assets still surface as
             // whatever ContentManager itself throws.
             if (result == null) throw new ArgumentException("Cannot load '" + name + "', resource not found", "name");
-            // Loads a second time; ContentManager caches by name, so the same instance is
-            // returned.
-            return _contentManager.Load<T>(name);
+            return result;
         }
     }
 }

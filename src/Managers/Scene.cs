@@ -154,7 +154,7 @@ namespace ChalkboardParkour.Managers
             
             // Reports progress as a fraction below 1; the last pass returns
             // (NumPasses-1)/NumPasses, not 1.
-            return (float)pass / (float)NumPasses;
+            return (float)pass / NumPasses;
         }
 
         void LoadNonPlayerActors()
@@ -222,8 +222,7 @@ namespace ChalkboardParkour.Managers
 
         void LoadPhysics()
         {
-            // Anything extending from an Actor registers itself with the physics manager once it is created. Line up physics and screen dimensions.
-            Rectangle screenDimensions = new Rectangle(0, 0, (int)Level.Size.X, (int)Level.Size.Y);
+            // Anything extending from an Actor registers itself with the physics manager once it is created.
             // Must run before any actor is created, because actors register with the world created
             // here.
             Singleton<PhysicsManager>.Instance.Initialize(Level.Size);
@@ -404,7 +403,6 @@ namespace ChalkboardParkour.Managers
                 AlignViewMatrix();
                 foreach (LayerItem l in ll.Items)
                 {
-                    Vector2 location = Vector2.Zero;
                     // Each tile is one item-sized quad. Tile (i, j) is offset by Size*(i, j), so
                     // tiles are placed edge to edge from Position.
                     Matrix scale = Matrix.CreateScale(l.Size.X, l.Size.Y, 1);

@@ -50,7 +50,6 @@ namespace ChalkboardParkour.States
         public override void Draw()
         {
             base.Draw();
-            GraphicsManager graphics = Singleton<GraphicsManager>.Instance;
             Singleton<Hud>.Instance.DrawHudElement(new DrawInfo(_background, Vector2.Zero));
             Singleton<Hud>.Instance.DrawHudElement(new DrawInfo(_dude, new Vector2(600, 250)));
             // The fluid sheet has 8 frames, and the default animation runs at 1 fps, so 8 seconds

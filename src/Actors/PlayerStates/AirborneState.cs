@@ -151,11 +151,9 @@ namespace ChalkboardParkour.Actors.PlayerStates
 			base.ExitState();
 			if (_takeoffPosition != null && Player.Position.X > _takeoffPosition.Value)
 			{
-				float? value = Player.Position.X - _takeoffPosition;
 				// Each unit of forward distance in the air is worth 150 points, truncated: 2.5
 				// units gives 375.
-				float? strength = value * 150;
-				Player.AddScore((int)strength.Value);
+				Player.AddScore((int)((Player.Position.X - _takeoffPosition.Value) * 150));
 			}
 		}
 	}
