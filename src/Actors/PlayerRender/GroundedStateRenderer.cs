@@ -60,7 +60,7 @@ namespace ChalkboardParkour.Actors.PlayerRender
         {
             // The ratio is 1 at 12 units/s, where the animation plays at its authored rate; at 6
             // units/s it plays at half speed.
-            float speedRatio = Math.Abs(PlayerCharacter.Velocity.X) / 12f;
+            float speedRatio = Math.Abs(PlayerCharacter.Velocity.X) / Player.MaxVelocity;
             // Below the threshold the sprite resets to the first frame, so standing still shows a
             // fixed pose instead of a frozen mid-stride frame.
             if (speedRatio > 0.001f)

@@ -47,7 +47,7 @@ namespace ChalkboardParkour.Actors.PlayerSounds
 			case AirborneStateSource.Jump:
 				// Playback parameter grows with horizontal speed; 6 units/s gives 0.5 and 12 gives
 				// 1, with no upper clamp.
-				var speedRatio = Math.Abs (PlayerCharacter.Velocity.X) / 12;
+				var speedRatio = Math.Abs (PlayerCharacter.Velocity.X) / Player.MaxVelocity;
 				SoundManager.Instance.PlayNewInstance(_jump, speedRatio);
 				break;
 			case AirborneStateSource.HangingJump:

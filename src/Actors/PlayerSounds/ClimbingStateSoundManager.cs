@@ -48,7 +48,7 @@ namespace ChalkboardParkour.Actors.PlayerSounds
             // Adjust the volume based on vertical velocity
 
             // Obtain ratio of climbing volume by dividing by threshold
-            float playingVolumeRatio = Math.Abs(PlayerCharacter.Velocity.Y) / 6;
+            float playingVolumeRatio = Math.Abs(PlayerCharacter.Velocity.Y) / ClimbingState.MaxSpeed;
 
             Managers.SoundManager.Instance.ChangePlayingVolumeMultiplier(_climb, playingVolumeRatio);
         }

@@ -67,7 +67,7 @@ namespace ChalkboardParkour.Actors.PlayerSounds
         {
             // Playback speed is 1 at a horizontal speed of 12; standing still freezes the step
             // cycle.
-            float playBackSpeed = System.Math.Abs(PlayerCharacter.Velocity.X)/12f;
+            float playBackSpeed = System.Math.Abs(PlayerCharacter.Velocity.X)/Player.MaxVelocity;
             _currentTime += playBackSpeed * dt;
 
             // Wrapping past the 2.81 s loop restarts the step sequence from the first sound.
