@@ -13,8 +13,8 @@ namespace ChalkboardParkour.Levels {
     public VertigoLevel() {
       // Start
       Building building;
-      // Building arguments here are shown only through use; the first looks like an x position in
-      // step with the obstacles.
+      // Building arguments are the x position, the width, the floor count and whether it has
+      // balconies.
       _obstacles.Add(building = new Building(4, 8, 4, false));
 
       _obstacles.Add(building = new Building(19, 22, 3, false));

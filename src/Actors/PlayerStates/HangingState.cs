@@ -39,7 +39,7 @@ namespace ChalkboardParkour.Actors.PlayerStates
                     Player.Body.LinearVelocity = 
                         new Vector2(0, 11f);
                     
-                    // Passing the current mount point to the airborne state presumably stops it
+                    // Passing the current mount point to the airborne state stops it
                     // from re-grabbing the point it just left.
                     Player.TransitionToState(
                         new AirborneState(Player, 
