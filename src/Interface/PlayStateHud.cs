@@ -22,7 +22,7 @@ namespace ChalkboardParkour.Interface
 		RenderTarget2D _currentScoreTexture;
 
 		private Sprite _instructions;
-		private Sprite _hold;
+		private Sprite _jumpTip;
 		private Sprite _tumble;
 		private Sprite _currentScore;
 
@@ -59,7 +59,7 @@ namespace ChalkboardParkour.Interface
 			_instructions = SpriteFactory.Instance.FromTexture(instructionTiptext);
 
 			var jumpTiptext = GraphicsManager.Instance.CreateTextureFromText(_jumpText, Color.Black, GraphicsManager.Instance.MessageFont);
-			_hold = SpriteFactory.Instance.FromTexture(jumpTiptext);
+			_jumpTip = SpriteFactory.Instance.FromTexture(jumpTiptext);
 
 			var tumbleTip = GraphicsManager.Instance.CreateTextureFromText(_tumbleText, Color.Black, GraphicsManager.Instance.MessageFont);
 			_tumble = SpriteFactory.Instance.FromTexture(tumbleTip);
@@ -87,8 +87,8 @@ namespace ChalkboardParkour.Interface
 				// Only a strictly higher score counts as a new record; a tie shows in pink.
 				var finalScoreColor = _scene.Player.Score > HighScores.Instance.GetTopScoreForLevel(_scene.Level.Name) ? Color.LightGreen : Color.LightPink;
 
-				var currentHighScore = GraphicsManager.Instance.CreateTextureFromText(("Your Score: " + _scene.Player.Score), finalScoreColor, GraphicsManager.Instance.HighScoreFont);
-				_finalScore = SpriteFactory.Instance.FromTexture(currentHighScore);
+				var finalScore = GraphicsManager.Instance.CreateTextureFromText(("Your Score: " + _scene.Player.Score), finalScoreColor, GraphicsManager.Instance.HighScoreFont);
+				_finalScore = SpriteFactory.Instance.FromTexture(finalScore);
 			}
 		}
 
